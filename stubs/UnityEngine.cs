@@ -199,6 +199,9 @@ namespace UnityEngine
             set => localPosition = parent == null ? value : value - parent.position;
         }
 
+        public int childCount => children.Count;
+        public Transform GetChild(int index) => children[index];
+
         public Vector3 eulerAngles { set => rotation = Quaternion.Euler(value.x, value.y, value.z); }
         public Vector3 forward => rotation * Vector3.forward;
     }
