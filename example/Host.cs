@@ -31,32 +31,51 @@ public class Host
     // Presses on the object, moves by dx, dy pixels in equal steps over the frames, releases.
     public bool Drag(string name, float dx, float dy, int frames = 10)
     {
-        GameObject target = Shown().Select(t => t.gameObject).FirstOrDefault(g => g.name == name);
+        if (!Press(name)) return false;
+        for (int i = 0; i < frames; i++) Move(dx / frames, dy / frames);
+        Release();
+        return true;
+    }
+
+    // Presses on the object for a frame. Only an enabled button can be selected; a press on
+    // anything else selects nothing.
+    public bool Press(string name)
+    {
+        GameObject target = Shown(name);
         if (target == null) return false;
-        // Only an enabled button can be selected; a press anywhere else selects nothing.
         Button button = target.GetComponent<Button>();
         scene.eventSystem.SetSelectedGameObject(button != null && button.enabled ? target : null);
         Input.mousePosition = new Vector3(UnityEngine.Screen.width / 2, UnityEngine.Screen.height / 2, 0);
         Input.mouseHeld = true;
         Frame();
-        for (int i = 0; i < frames; i++)
-        {
-            Input.mousePosition += new Vector3(dx / frames, dy / frames, 0);
-            Frame();
-        }
-        Input.mouseHeld = false;
-        Frame();
         return true;
     }
 
-    // Objects that show: active, under no disabled canvas and not scaled to nothing.
+    // Moves the held mouse for a frame.
+    public void Move(float dx, float dy)
+    {
+        Input.mousePosition += new Vector3(dx, dy, 0);
+        Frame();
+    }
+
+    public void Release()
+    {
+        Input.mouseHeld = false;
+        Frame();
+    }
+
+    // The object of that name that shows, or null.
+    public GameObject Shown(string name) => Shown().Select(t => t.gameObject).FirstOrDefault(g => g.name == name);
+
+    // Objects that show: active, under no disabled canvas and not scaled to nothing. A UI element
+    // beside the screen, such as a player card swiped away, is not seen.
     IEnumerable<Transform> Shown() => Shown(scene.root.transform);
 
     static IEnumerable<Transform> Shown(Transform t)
     {
         Canvas canvas = t.GetComponent<Canvas>();
         if (!t.gameObject.activeSelf || t.localScale.x == 0 || (canvas != null && !canvas.enabled)) yield break;
-        yield return t;
+        if (!(t is RectTransform) || Math.Abs(t.position.x) < UnityEngine.Screen.width / 2) yield return t;
         for (int i = 0; i < t.childCount; i++)
         {
             foreach (Transform child in Shown(t.GetChild(i))) yield return child;
@@ -69,8 +88,6 @@ public class Host
         var lines = new Dictionary<string, string>();
         foreach (Transform t in Shown())
         {
-            // A UI element beside the screen, such as a player card swiped away, is not seen.
-            if (t is RectTransform && Math.Abs(t.position.x) >= UnityEngine.Screen.width / 2) continue;
             string key = Path(t);
             GameObject go = t.gameObject;
             Button button = go.GetComponent<Button>();

@@ -798,7 +798,7 @@ public class GameEventHandler : MonoBehaviour
         {
             float distance = curlingStones[i].CalculateDistanceToGoal(goal);
 
-            if (curlingStones[i].inHouse)
+            if (curlingStones[i].wentInHouse)
             {
                 if (curlingStones[i].isPlayerStone)
                 {
