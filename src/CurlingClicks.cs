@@ -566,6 +566,8 @@ public class CurlingClicks : TouchStates {
                     break;
                 //Reset tutorial, which means delete all the player prefs
                 case "ResetTutorial":
+                    GameEventHandler.instance.ChangeState(GameEventHandler.States.Tutorial);
+                    GameEventHandler.instance.ResetGame();
                     // Deletes every saved preference, including the saved game type and countries,
                     // not just tutorial progress.
                     PlayerPrefs.DeleteAll();
@@ -672,6 +674,7 @@ public class CurlingClicks : TouchStates {
                     HUD.GetComponent<RectTransform>().DOAnchorPosY(-154f, 0.1f);
                     GameEventHandler.instance.finalScoreBoardMessage.SetActive(false);
                     GameEventHandler.instance.ResetGame();
+                    SetGameType(GameEventHandler.instance.use2Players ? "2P" : "1P");
                     GameEventHandler.instance.ChangeState(GameEventHandler.States.Initiliaze);
                     break;
                 case "ExitGameBtn":

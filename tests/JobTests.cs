@@ -57,9 +57,17 @@ public class JobTests
         Assert.Null(host.Shown("TutorialStep1"));
         Assert.Equal(States.NpcTurn, Game.mCurrentState);
 
+        // Resetting the tutorial gives up the game in play: none of its stones or counts remain.
+        Throw(host, 0, 0, 400);
+        WaitForRest();
+        List<CurlingStone> old = Game.curlingStones.ToList();
         Tap(host, "MenuBtn", "ResetTutorial", "Flag1", "ContinueBtn");
         Host.Frame();
         Assert.NotNull(host.Shown("TutorialStep1"));
+        Assert.All(old, stone => Assert.True(stone == null));
+        Assert.Single(Game.curlingStones);
+        Tap(host, "SkipTutorialBtn", "ComputerStartsBtn");
+        Assert.Equal((0, 1), (Game.playerStoneAmount, Game.npcStoneAmount));
     }
 
     [Fact]
@@ -164,6 +172,7 @@ public class JobTests
         Assert.Equal(0, Game.currentEnd);
         Assert.Equal("0", Text(host, "PlayerTotal"));
         Assert.Equal(States.NpcTurn, Game.mCurrentState);
+        Tap(host, "MenuBtn", "StartBtn", "ContinueGameBtn");
 
         PlayGame(host);
         Tap(host, "ExitGameBtn");
