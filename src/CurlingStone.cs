@@ -291,15 +291,16 @@ public class CurlingStone : MonoBehaviour
                 GameEventHandler.instance.RemoveCurlingStone(this.gameObject);
             }
 
-            // An opponent's stone that is knocked out is always removed. Knocking out one of the
-            // thrower's own stones is handled below.
-            if (GameEventHandler.instance.playerTurn() != isPlayerStone)
+            // The counts already point at the next thrower while a stone runs, so this takes the
+            // thrower's own stones, which are always removed. An opponent's stone is handled below.
+            else if (GameEventHandler.instance.playerTurn() != isPlayerStone)
             {
                 GameEventHandler.instance.RemoveCurlingStone(this.gameObject);
             }
             else
             {
-                // Before take-outs are allowed, knocking a guard out of play counts as illegal.
+                // Before take-outs are allowed, knocking an opponent's guard out of play counts as
+                // illegal.
                 // The stone is put back at the position saved before the throw.
                 if (GameEventHandler.instance.TakeOutIsAllowed() == false && inHouse == false)
                 {
@@ -366,9 +367,10 @@ public class CurlingStone : MonoBehaviour
 
                 Vector3 selfVelocity = -direction.normalized * (rb.velocity.magnitude * 6);
 
-                // The velocity components are remapped from 0 to 3 onto 25 to 50 to give the
-                // struck stone a forward push that does not depend on the contact angle.
-                float xDir = rb.velocity.x.Remap(0f, 3f, 25f, 50f);
+                // The forward speed is remapped from 0 to 3 onto 25 to 50 to give the struck
+                // stone a forward push that does not depend on the contact angle. The sideways
+                // push follows the sideways speed at the same rate, so a straight stone gives none.
+                float xDir = rb.velocity.x.Remap(0f, 3f, 0f, 25f);
                 float zDir = rb.velocity.z.Remap(0f, 3f, 25f, 50f);
 
                 newDirection = new Vector3(newDirection.x + xDir, 0, newDirection.z + zDir);

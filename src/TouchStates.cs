@@ -91,11 +91,14 @@ public class TouchStates : MonoBehaviour
         if (Input.GetMouseButtonDown(0))
         {
             // Seeds lastPos at press so the first held-frame delta measures from the press point,
-            // not from the end of the previous gesture.
+            // not from the end of the previous gesture. The last delta and the no-click total of
+            // an earlier gesture are cleared for the same reason.
             if (Input.touchCount > 0)
                 lastPos = Input.GetTouch(0).position;
             else
                 lastPos = Input.mousePosition;
+            delta = Vector3.zero;
+            currentScrollAmountForNoClick = 0;
 
             lastSelected = eventHandler.currentSelectedGameObject;
             firstPressPos = new Vector2(Input.mousePosition.x, Input.mousePosition.y);
@@ -149,8 +152,8 @@ public class TouchStates : MonoBehaviour
                 {
                     float swipeSpeedX = Mathf.Abs(currentSwipe.x);
                     // delta is only written by the scroll and drag checks, so this is the last
-                    // frame's movement over a tagged element in reference units. Passing either
-                    // the distance or this speed threshold commits the swipe.
+                    // frame's movement over a tagged element in this gesture, in reference units.
+                    // Passing either the distance or this speed threshold commits the swipe.
                     float throwSpeed = Mathf.Abs(delta.x / dpiScaler);
 
                     if (swipeSpeedX > minSwipeDistX || throwSpeed > minSwipeSpeed)
@@ -358,8 +361,8 @@ public class TouchStates : MonoBehaviour
     {
         float amountToCheck = Mathf.Abs(amount);
 
-        // The total is cleared only when a scroll ends, so movement below the limit from earlier
-        // presses still counts toward the next one.
+        // The total is cleared at each press and when a scroll ends, so only this press's
+        // movement counts toward the limit.
         currentScrollAmountForNoClick += amountToCheck;
 
         // The limit is in reference units. At dpiScaler 2, 12 px of raw movement adds 6 and

@@ -76,6 +76,9 @@ public class JobTests
         Host host = OnePlayerGame();
         host.Drag("StoneThrowArea", 300, 0);
         Assert.True(Clicks.curlDone);
+        // Taps with a little jitter stay taps, however many: they throw nothing.
+        for (int i = 0; i < 2; i++) host.Drag("StoneThrowArea", 0, 3, 3);
+        Assert.Equal(States.Playerturn, Game.mCurrentState);
         // A release with no power throws nothing and keeps the curl.
         host.Drag("StoneThrowArea", 0, -100);
         Assert.Equal(States.Playerturn, Game.mCurrentState);
@@ -251,6 +254,11 @@ public class JobTests
         for (int i = 0; i < 3; i++) host.Drag("PlayerScrollRect", 400, 0);
         Assert.Equal(0, Clicks.currentScreen);
         Assert.NotNull(host.Shown("PlayerCard1"));
+        // A drag that ends upward swipes nothing; a short swipe beside the cards then snaps them
+        // back, however fast the drag before it was.
+        host.Drag("PlayerScrollRect", -400, 600);
+        host.Drag("PlayerCard1", -100, 0, 5);
+        Assert.Equal(0, Clicks.currentScreen);
         Tap(host, "CloseBtn");
         Assert.Null(host.Shown("PlayerScrollRect"));
 

@@ -70,6 +70,20 @@ public class RuleTests
         Assert.Equal("Oops. You hit the guards.", Text(host, "ErrorHeader"));
     }
 
+    [Fact]
+    public void AStoneRunningStraightSendsTheStoneItHitsStraightOn()
+    {
+        Host host = OnePlayerGame();
+        ClearStones();
+        CurlingStone struck = PlaceStone(false, 0, 20);
+        CurlingStone runner = PlaceStone(true, 0, 18);
+        runner.isLatestStone = true;
+        runner.GetComponent<Rigidbody>().velocity = new Vector3(0, 0, 3);
+        host.Wait(3);
+        Assert.True(struck.transform.position.z > 20.5f);
+        Assert.Equal(0, struck.transform.position.x, 3);
+    }
+
     // Stones at these distances from the centre, player's on one side of it, the computer's on
     // the other; 3 is outside the house.
     [Theory]
