@@ -243,9 +243,9 @@ public class GameEventHandler : MonoBehaviour
             // Every stone's position is saved now so that an illegal take-out on the coming throw
             // can restore it.
             GetAllStonePositions();
-            // In two-player mode, or after the computer has thrown, error messages are shown and
-            // the player closes them to continue. After a player throw against the computer, play
-            // goes straight on.
+            // In two-player mode, or after the player has thrown against the computer, error
+            // messages are shown and the player closes them to continue. After the computer's
+            // throw, play goes straight on.
             if (use2Players || playerTurn() == false)
             {
                 if (OutOfBounds)
