@@ -6,8 +6,8 @@ using Xunit;
 using static Play;
 using States = GameEventHandler.States;
 
-// One test a job, played through the example's scene.
-public class JobTests
+// One test for each thing the game offers, played through the example's scene.
+public class GameplayTests
 {
     [Fact]
     public void OnePlayerSetupGivesTheComputerAnotherCountryAndStartsTheTutorial()
