@@ -302,7 +302,6 @@ namespace UnityEngine
         public float normalizedTime;
 
         public void SetBool(string name, bool value) => bools[name] = value;
-        public bool GetBool(string name) => bools.TryGetValue(name, out bool v) && v;
 
         public void Play(string stateName, int layer, float normalizedTime)
         {

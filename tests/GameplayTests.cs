@@ -112,12 +112,12 @@ public class GameplayTests
 
         host.Press("SweepArea");
         host.Move(300, 0);
-        Assert.True(brooms.GetBool("isSweeping"));
+        Assert.True(brooms.bools["isSweeping"]);
         Assert.InRange(stone.curlPower, 0.0001f, curl - 0.002f);
         for (int i = 0; i < 30; i++) host.Move(3000, 0);
         Assert.Equal(0, stone.curlPower);
         host.Release();
-        Assert.False(brooms.GetBool("isSweeping"));
+        Assert.False(brooms.bools["isSweeping"]);
     }
 
     [Fact]
